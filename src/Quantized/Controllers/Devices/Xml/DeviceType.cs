@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+namespace Quantized.Controllers.Devices.Xml{
+	[Serializable]
+
+	public class DeviceType{
+		/// <summary>
+		/// all and android share the value 5, so comparing Type against all also matches android
+		/// and the other way round.
+		/// </summary>
+		public enum Types{
+			[XmlEnum("all")]
+			all = 0x5,
+			[XmlEnum("windows")]
+			windows = 0x1,
+			[XmlEnum("linux")]
+			linux = 0x2,
+			[XmlEnum("macos")]
+			macos = 0x3,
+			[XmlEnum("ios")]
+			ios = 0x4,
+			[XmlEnum("android")]
+			android = 0x5
+		}
+
+
+
+		[XmlElement("id")]
+		public List<string> id;
+
+		/// <summary>
+		/// Stays null when the system attribute is absent.
+		/// </summary>
+		private Types? _type = null;
+		[XmlAttribute("system")]
+		public Types? Type{
+			get{
+				return this._type;
+			}
+			set{
+				this._type = value;
+			}
+		}
+
+		[XmlElement("control")]
+		public Control control;
+	}
+}
