@@ -54,8 +54,13 @@ namespace Quantized.Controllers.Devices
             set
             {
                 _customer = value;
-                // Update reads tmCustomer, so the customer must be set before the first Update. A
-                // null value throws here.
+                // A null value frees the keyboard; the sticks keep the last customer's transform
+                // until the next customer is set.
+                if (_customer == null)
+                {
+                    return;
+                }
+                // Update reads tmCustomer, so the customer must be set before the first Update.
                 tmCustomer = _customer.transform;
 
                 // This is the z=0 plane, with its normal along the world z axis.

@@ -34,8 +34,8 @@ namespace Quantized.Controllers.Devices {
 		protected float dirPadVertical = 1;
 
 		/// <summary>
-		/// Parsed KeyCode values for the keyboard bindings; the getters below read the string
-		/// fields of control instead.
+		/// Parsed KeyCode values for the keyboard bindings, "{0}" templates filled; the getters
+		/// below read them.
 		/// </summary>
 		protected class KeyControl {
 			public Buttons buttons = new Buttons();
@@ -205,39 +205,39 @@ namespace Quantized.Controllers.Devices {
 		/// Priority is keyboard key, then joystick button; with neither bound the result is false.
 		/// The same order holds for every button getter below.
 		/// </summary>
-		public virtual bool isButtonA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButton( control.buttons.a ) : Input.GetKey( control.buttons.kA ); } }
-		public virtual bool isButtonB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButton( control.buttons.b ) ) : Input.GetKey( control.buttons.kB ); } }
-		public virtual bool isButtonX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButton( control.buttons.x ) ) : Input.GetKey( control.buttons.kX ); } }
-		public virtual bool isButtonY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButton( control.buttons.y ) ) : Input.GetKey( control.buttons.kY ); } }
-		public virtual bool isButtonLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButton( control.buttons.left ) ) : Input.GetKey( control.buttons.kLeft ); } }
-		public virtual bool isButtonRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButton( control.buttons.right ) ) : Input.GetKey( control.buttons.kRight ); } }
-		public virtual bool isButtonBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButton( control.buttons.back ) ) : Input.GetKey( control.buttons.kBack ); } }
-		public virtual bool isButtonStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? ( string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButton( control.buttons.start ) ) : Input.GetKey( control.buttons.kStart ); } }
+		public virtual bool isButtonA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButton( control.buttons.a ) : Input.GetKey( keyControl.buttons.a.Value ); } }
+		public virtual bool isButtonB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButton( control.buttons.b ) ) : Input.GetKey( keyControl.buttons.b.Value ); } }
+		public virtual bool isButtonX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButton( control.buttons.x ) ) : Input.GetKey( keyControl.buttons.x.Value ); } }
+		public virtual bool isButtonY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButton( control.buttons.y ) ) : Input.GetKey( keyControl.buttons.y.Value ); } }
+		public virtual bool isButtonLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButton( control.buttons.left ) ) : Input.GetKey( keyControl.buttons.left.Value ); } }
+		public virtual bool isButtonRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButton( control.buttons.right ) ) : Input.GetKey( keyControl.buttons.right.Value ); } }
+		public virtual bool isButtonBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButton( control.buttons.back ) ) : Input.GetKey( keyControl.buttons.back.Value ); } }
+		public virtual bool isButtonStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? ( string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButton( control.buttons.start ) ) : Input.GetKey( keyControl.buttons.start.Value ); } }
 
-		public virtual bool isButtonDownA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? ( string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButtonDown( control.buttons.a ) ) : Input.GetKeyDown( control.buttons.kA ); } }
-		public virtual bool isButtonDownB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButtonDown( control.buttons.b ) ) : Input.GetKeyDown( control.buttons.kB ); } }
-		public virtual bool isButtonDownX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButtonDown( control.buttons.x ) ) : Input.GetKeyDown( control.buttons.kX ); } }
-		public virtual bool isButtonDownY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButtonDown( control.buttons.y ) ) : Input.GetKeyDown( control.buttons.kY ); } }
-		public virtual bool isButtonDownLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButtonDown( control.buttons.left ) ) : Input.GetKeyDown( control.buttons.kLeft ); } }
-		public virtual bool isButtonDownRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButtonDown( control.buttons.right ) ) : Input.GetKeyDown( control.buttons.kRight ); } }
-		public virtual bool isButtonDownBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButtonDown( control.buttons.back ) ) : Input.GetKeyDown( control.buttons.kBack ); } }
-		public virtual bool isButtonDownStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButtonDown( control.buttons.start ) : Input.GetKeyDown( control.buttons.kStart ); } }
+		public virtual bool isButtonDownA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? ( string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButtonDown( control.buttons.a ) ) : Input.GetKeyDown( keyControl.buttons.a.Value ); } }
+		public virtual bool isButtonDownB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButtonDown( control.buttons.b ) ) : Input.GetKeyDown( keyControl.buttons.b.Value ); } }
+		public virtual bool isButtonDownX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButtonDown( control.buttons.x ) ) : Input.GetKeyDown( keyControl.buttons.x.Value ); } }
+		public virtual bool isButtonDownY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButtonDown( control.buttons.y ) ) : Input.GetKeyDown( keyControl.buttons.y.Value ); } }
+		public virtual bool isButtonDownLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButtonDown( control.buttons.left ) ) : Input.GetKeyDown( keyControl.buttons.left.Value ); } }
+		public virtual bool isButtonDownRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButtonDown( control.buttons.right ) ) : Input.GetKeyDown( keyControl.buttons.right.Value ); } }
+		public virtual bool isButtonDownBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButtonDown( control.buttons.back ) ) : Input.GetKeyDown( keyControl.buttons.back.Value ); } }
+		public virtual bool isButtonDownStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButtonDown( control.buttons.start ) : Input.GetKeyDown( keyControl.buttons.start.Value ); } }
 
-		public virtual bool isButtonUpA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButtonUp( control.buttons.a ) : Input.GetKeyUp( control.buttons.kA ); } }
-		public virtual bool isButtonUpB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButtonUp( control.buttons.b ) ) : Input.GetKeyUp( control.buttons.kB ); } }
-		public virtual bool isButtonUpX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButtonUp( control.buttons.x ) ) : Input.GetKeyUp( control.buttons.kX ); } }
-		public virtual bool isButtonUpY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButtonUp( control.buttons.y ) ) : Input.GetKeyUp( control.buttons.kY ); } }
-		public virtual bool isButtonUpLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButtonUp( control.buttons.left ) ) : Input.GetKeyUp( control.buttons.kLeft ); } }
-		public virtual bool isButtonUpRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButtonUp( control.buttons.right ) ) : Input.GetKeyUp( control.buttons.kRight ); } }
-		public virtual bool isButtonUpBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButtonUp( control.buttons.back ) ) : Input.GetKeyUp( control.buttons.kBack ); } }
-		public virtual bool isButtonUpStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? ( string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButtonUp( control.buttons.start ) ) : Input.GetKeyUp( control.buttons.kStart ); } }
+		public virtual bool isButtonUpA { get { return string.IsNullOrEmpty( control.buttons.kA ) ? string.IsNullOrEmpty( control.buttons.a ) ? false : Input.GetButtonUp( control.buttons.a ) : Input.GetKeyUp( keyControl.buttons.a.Value ); } }
+		public virtual bool isButtonUpB { get { return string.IsNullOrEmpty( control.buttons.kB ) ? ( string.IsNullOrEmpty( control.buttons.b ) ? false : Input.GetButtonUp( control.buttons.b ) ) : Input.GetKeyUp( keyControl.buttons.b.Value ); } }
+		public virtual bool isButtonUpX { get { return string.IsNullOrEmpty( control.buttons.kX ) ? ( string.IsNullOrEmpty( control.buttons.x ) ? false : Input.GetButtonUp( control.buttons.x ) ) : Input.GetKeyUp( keyControl.buttons.x.Value ); } }
+		public virtual bool isButtonUpY { get { return string.IsNullOrEmpty( control.buttons.kY ) ? ( string.IsNullOrEmpty( control.buttons.y ) ? false : Input.GetButtonUp( control.buttons.y ) ) : Input.GetKeyUp( keyControl.buttons.y.Value ); } }
+		public virtual bool isButtonUpLeft { get { return string.IsNullOrEmpty( control.buttons.kLeft ) ? ( string.IsNullOrEmpty( control.buttons.left ) ? false : Input.GetButtonUp( control.buttons.left ) ) : Input.GetKeyUp( keyControl.buttons.left.Value ); } }
+		public virtual bool isButtonUpRight { get { return string.IsNullOrEmpty( control.buttons.kRight ) ? ( string.IsNullOrEmpty( control.buttons.right ) ? false : Input.GetButtonUp( control.buttons.right ) ) : Input.GetKeyUp( keyControl.buttons.right.Value ); } }
+		public virtual bool isButtonUpBack { get { return string.IsNullOrEmpty( control.buttons.kBack ) ? ( string.IsNullOrEmpty( control.buttons.back ) ? false : Input.GetButtonUp( control.buttons.back ) ) : Input.GetKeyUp( keyControl.buttons.back.Value ); } }
+		public virtual bool isButtonUpStart { get { return string.IsNullOrEmpty( control.buttons.kStart ) ? ( string.IsNullOrEmpty( control.buttons.start ) ? false : Input.GetButtonUp( control.buttons.start ) ) : Input.GetKeyUp( keyControl.buttons.start.Value ); } }
 
 		/// <summary>
 		/// Trigger priority is joystick button, then key, then axis. Buttons and keys give only 0
 		/// or 1, and only the axis gives values in between; the same holds for the right trigger.
 		/// </summary>
-		public virtual float triggerLeft { get { return string.IsNullOrEmpty( control.triggers.bLeft ) ? ( string.IsNullOrEmpty( control.triggers.kLeft ) ? (  string.IsNullOrEmpty( control.triggers.left ) ? 0 : Input.GetAxis( control.triggers.left ) ) : Input.GetKey( control.triggers.kLeft ) ? 1: 0 ) : Input.GetButton( control.triggers.bLeft )? 1: 0; } }
-		public virtual float triggerRight { get { return string.IsNullOrEmpty( control.triggers.bRight ) ? ( string.IsNullOrEmpty( control.triggers.kRight ) ? ( string.IsNullOrEmpty( control.triggers.right ) ? 0 : Input.GetAxis( control.triggers.right ) ) : Input.GetKey( control.triggers.kRight ) ? 1: 0 ) : Input.GetButton( control.triggers.bRight )? 1: 0; } }
+		public virtual float triggerLeft { get { return string.IsNullOrEmpty( control.triggers.bLeft ) ? ( string.IsNullOrEmpty( control.triggers.kLeft ) ? (  string.IsNullOrEmpty( control.triggers.left ) ? 0 : Input.GetAxis( control.triggers.left ) ) : Input.GetKey( keyControl.triggers.left.Value ) ? 1: 0 ) : Input.GetButton( control.triggers.bLeft )? 1: 0; } }
+		public virtual float triggerRight { get { return string.IsNullOrEmpty( control.triggers.bRight ) ? ( string.IsNullOrEmpty( control.triggers.kRight ) ? ( string.IsNullOrEmpty( control.triggers.right ) ? 0 : Input.GetAxis( control.triggers.right ) ) : Input.GetKey( keyControl.triggers.right.Value ) ? 1: 0 ) : Input.GetButton( control.triggers.bRight )? 1: 0; } }
 
 		/// <summary>
 		/// Priority is key, then button, then the horizontal axis; on the axis, any negative value
@@ -246,7 +246,7 @@ namespace Quantized.Controllers.Devices {
 		public virtual bool isDPadLeft {
 			get { 
 				if( !string.IsNullOrEmpty( control.dPad.kLeft ) )
-					return Input.GetKey( control.dPad.kLeft );
+					return Input.GetKey( keyControl.dPad.left.Value );
 
 				if( !string.IsNullOrEmpty( control.dPad.left ) ) {
 					Debug.LogFormat( " --- {0}; {1}", names[ 0 ], control.dPad.left );
@@ -259,17 +259,17 @@ namespace Quantized.Controllers.Devices {
 		}
 		public virtual bool isDPadRight {
 			get { 
-				return string.IsNullOrEmpty( control.dPad.kRight ) ? ( string.IsNullOrEmpty( control.dPad.right ) ? ( string.IsNullOrEmpty( control.dPad.horizontal ) ? false : Input.GetAxis( control.dPad.horizontal ) * dirPadHorizontal > 0 ) : Input.GetButton( control.dPad.right ) ) : Input.GetKey( control.dPad.kRight ); 
+				return string.IsNullOrEmpty( control.dPad.kRight ) ? ( string.IsNullOrEmpty( control.dPad.right ) ? ( string.IsNullOrEmpty( control.dPad.horizontal ) ? false : Input.GetAxis( control.dPad.horizontal ) * dirPadHorizontal > 0 ) : Input.GetButton( control.dPad.right ) ) : Input.GetKey( keyControl.dPad.right.Value ); 
 			}
 		}
 		public virtual bool isDPadUp {
 			get { 
-				return string.IsNullOrEmpty( control.dPad.kUp ) ? ( string.IsNullOrEmpty( control.dPad.up ) ? ( string.IsNullOrEmpty( control.dPad.vertical ) ? false : Input.GetAxis( control.dPad.vertical ) * dirPadVertical > 0 ) : Input.GetButton( control.dPad.up ) ) : Input.GetKey( control.dPad.kUp ); 
+				return string.IsNullOrEmpty( control.dPad.kUp ) ? ( string.IsNullOrEmpty( control.dPad.up ) ? ( string.IsNullOrEmpty( control.dPad.vertical ) ? false : Input.GetAxis( control.dPad.vertical ) * dirPadVertical > 0 ) : Input.GetButton( control.dPad.up ) ) : Input.GetKey( keyControl.dPad.up.Value ); 
 			}
 		}
 		public virtual bool isDPadDown {
 			get { 
-				return string.IsNullOrEmpty( control.dPad.kDown ) ? ( string.IsNullOrEmpty( control.dPad.down ) ? ( string.IsNullOrEmpty( control.dPad.vertical ) ? false : Input.GetAxis( control.dPad.vertical ) * dirPadVertical < 0 ) : Input.GetButton( control.dPad.down ) ) : Input.GetKey( control.dPad.kDown ); 
+				return string.IsNullOrEmpty( control.dPad.kDown ) ? ( string.IsNullOrEmpty( control.dPad.down ) ? ( string.IsNullOrEmpty( control.dPad.vertical ) ? false : Input.GetAxis( control.dPad.vertical ) * dirPadVertical < 0 ) : Input.GetButton( control.dPad.down ) ) : Input.GetKey( keyControl.dPad.down.Value ); 
 			}
 		}
 

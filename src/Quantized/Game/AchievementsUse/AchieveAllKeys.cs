@@ -5,6 +5,7 @@ using UnityEngine;
 using Quantized.Game.SaveDatas.Map;
 using Quantized.Game.SteamAchievements;
 using Quantized.Game.Singleton;
+using Quantized.Controllers;
 using Quantized.Game.SaveDatas.Shop;
 
 namespace Quantized.Game.AchievementsUse

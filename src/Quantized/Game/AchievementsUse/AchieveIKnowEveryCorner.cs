@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Quantized.Game.SteamAchievements;
 using Quantized.Game.Singleton;
+using Quantized.Controllers;
 using Quantized.Game.SaveDatas.Achieve;
 
 namespace Quantized.Game.AchievementsUse

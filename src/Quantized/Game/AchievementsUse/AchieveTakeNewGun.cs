@@ -5,6 +5,7 @@ using UnityEngine;
 using Quantized.Game.SaveDatas.Map;
 using Quantized.Game.SteamAchievements;
 using Quantized.Game.Singleton;
+using Quantized.Controllers;
 using Quantized.Game.SaveDatas.Shop;
 
 namespace Quantized.Game.AchievementsUse
@@ -30,11 +31,10 @@ namespace Quantized.Game.AchievementsUse
 
             if (SingleDontDestroy<ShopManager>.instance != null)
             {
-                List<string> guns = SingleDontDestroy<ShopManager>.instance.allCollectedGuns;
+                // A copy, so the shop keeps its guns; List.Remove drops only the first match.
+                List<string> guns = new List<string>(SingleDontDestroy<ShopManager>.instance.allCollectedGuns);
                 foreach (string g in this.basicGuns)
                 {
-                    // Removes from the shop's own list, not a copy, so the basic guns leave the
-                    // shared collection; List.Remove drops only the first match.
                     guns.Remove(g);
                 }
                 if (guns.Count > 0)

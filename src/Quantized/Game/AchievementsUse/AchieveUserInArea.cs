@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Quantized.Game.Singleton;
+using Quantized.Controllers;
 using Quantized.Game.SteamAchievements;
 using Quantized.Game.Units.Player;
 

@@ -30,16 +30,33 @@ namespace Quantized.Controllers.Devices.Xml{
 		public List<string> id;
 
 		/// <summary>
-		/// Stays null when the system attribute is absent.
+		/// Stays null when the system attribute is absent. XmlSerializer can't map a nullable
+		/// attribute, so it goes through system and systemSpecified.
 		/// </summary>
 		private Types? _type = null;
-		[XmlAttribute("system")]
+		[XmlIgnore]
 		public Types? Type{
 			get{
 				return this._type;
 			}
 			set{
 				this._type = value;
+			}
+		}
+
+		[XmlAttribute("system")]
+		public Types system{
+			get{
+				return this._type.GetValueOrDefault();
+			}
+			set{
+				this._type = value;
+			}
+		}
+		[XmlIgnore]
+		public bool systemSpecified{
+			get{
+				return this._type.HasValue;
 			}
 		}
 

@@ -14,6 +14,7 @@ namespace Quantized.Controllers.Devices.Xml {
 		[XmlElement("buttons")]
 		public Buttons buttons;
 		[Serializable]
+		[XmlType("keyboardButtons")]
 		public class Buttons{
 			/// <summary>
 			/// A missing attribute leaves the field at KeyCode.None, the default value 0.
@@ -40,6 +41,7 @@ namespace Quantized.Controllers.Devices.Xml {
 		[XmlElement("triggers")]
 		public Triggers triggers;
 		[Serializable]
+		[XmlType("keyboardTriggers")]
 		public class Triggers{
 			[XmlAttribute("left")]
 			public KeyCode left;
@@ -50,6 +52,7 @@ namespace Quantized.Controllers.Devices.Xml {
 		[XmlElement("dPad")]
 		public DPad dPad;
 		[Serializable]
+		[XmlType("keyboardDPad")]
 		public class DPad{
 			[XmlAttribute("left")]
 			public KeyCode left;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Quantized.Game.Singleton;
+using Quantized.Controllers;
 using Quantized.Game.SteamAchievements;
 
 namespace Quantized.Game.AchievementsUse.UI
