@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public Material(Material source)
         {
-            name = source.name;
             offsets = new Dictionary<string, Vector2>(source.offsets);
             scales = new Dictionary<string, Vector2>(source.scales);
         }
