@@ -62,7 +62,7 @@ namespace Tests
         public void LayoutKeepsSystemAllTakesFirstMatchAndDefaultKeys()
         {
             Host.joysticks = new[] { "Arcade Stick", "Old Pad" };
-            var input = Controls("<devices>" + Pad("all", "a default", "0") + Pad("windows", "Stick", "5") + Pad("all", "Stick", "1") + Pad("all", "Arcade Stick", "2") + "</devices>");
+            var input = Controls("<devices>" + Pad("all", "a default", "0") + Pad("windows", "Stick", "5") + Pad("android", "Stick", "6") + Pad("all", "Stick", "1") + Pad("all", "Arcade Stick", "2") + "</devices>");
             Frames(1);
             Host.Hold("1 button 1", true);
             Host.Hold("2 button 0", true);

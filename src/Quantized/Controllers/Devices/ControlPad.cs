@@ -292,13 +292,13 @@ namespace Quantized.Controllers.Devices {
 		}
 		public virtual float stickRightHorizontal {
 			get { 
-				float tmp = Input.GetAxis( control.sticks.rightHorizontal ) * dirStickRigthHorizontal;
+				float tmp = string.IsNullOrEmpty( control.sticks.rightHorizontal ) ? 0 : Input.GetAxis( control.sticks.rightHorizontal ) * dirStickRigthHorizontal;
 				return Mathf.Abs( tmp ) < DEAD_ZONE_RAW ? 0 : tmp; 
 			}
 		}
 		public virtual float stickRightVertical {
 			get { 
-				float tmp = Input.GetAxis( control.sticks.rightVertical ) * dirStickRightVertical;
+				float tmp = string.IsNullOrEmpty( control.sticks.rightVertical ) ? 0 : Input.GetAxis( control.sticks.rightVertical ) * dirStickRightVertical;
 				return Mathf.Abs( tmp ) < DEAD_ZONE_RAW ? 0 : -tmp; 
 			}
 		}

@@ -5,13 +5,9 @@ namespace Quantized.Controllers.Devices.Xml{
 	[Serializable]
 
 	public class DeviceType{
-		/// <summary>
-		/// all and android share the value 5, so comparing Type against all also matches android
-		/// and the other way round.
-		/// </summary>
 		public enum Types{
 			[XmlEnum("all")]
-			all = 0x5,
+			all = 0x0,
 			[XmlEnum("windows")]
 			windows = 0x1,
 			[XmlEnum("linux")]
