@@ -162,8 +162,7 @@ namespace Quantized.Controllers
             get
             { //**** for java file API
                 // Path form for reading packed assets through the Java file API on Android builds.
-                String petch = "jar:file://" + UnityEngine.Application.dataPath + "!/assets";
-                return petch;
+                return "jar:file://" + UnityEngine.Application.dataPath + "!/assets";
             }
         }
         #endregion

@@ -51,7 +51,7 @@ namespace Quantized.Controllers.Devices.Xml {
 			public string kBack;
 
 			public object Clone(){
-				return (Buttons)this.MemberwiseClone();
+				return this.MemberwiseClone();
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Quantized.Controllers.Devices.Xml {
 			public string bRight;
 
 			public object Clone(){
-				return (Triggers)this.MemberwiseClone();
+				return this.MemberwiseClone();
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace Quantized.Controllers.Devices.Xml {
 			public bool invertVertical;
 
 			public object Clone(){
-				return (DPad)this.MemberwiseClone();
+				return this.MemberwiseClone();
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace Quantized.Controllers.Devices.Xml {
 			public bool invertRightVertical;
 
 			public object Clone(){
-				return (Sticks)this.MemberwiseClone();
+				return this.MemberwiseClone();
 			}
 		}
 		/// <summary>
