@@ -346,10 +346,10 @@ namespace Quantized.Controllers
 
             foreach (var defPad in dev.pads)
             {
-                var devCount = from cd in defPad.types where cd.Type == Devices.Xml.DeviceType.Types.all select cd;
-                if (this.IsTakeDefault(devCount) == false)
+                var devicesForAll = from cd in defPad.types where cd.Type == Devices.Xml.DeviceType.Types.all select cd;
+                if (this.IsTakeDefault(devicesForAll) == false)
                 {
-                    retList.AddRange(devCount);
+                    retList.AddRange(devicesForAll);
                 }
             }
             return retList;
